@@ -14,7 +14,7 @@ namespace WebControls
     /// <summary>
     /// 页索引切换方式
     /// </summary>
-    public enum PagerStyle { PrevNext, Numeric }
+    public enum PagerStyle { PrevNext, Numeric, NumericPages = Numeric }
     /// <summary>
     /// 页索引改变事件参数类
     /// </summary>
@@ -32,6 +32,10 @@ namespace WebControls
             _NewPageIndex = ni;
             _OldPageIndex = oi;
         }
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        public PageChangedEventArgs() { }
         /// <summary>
         /// 新页索引
         /// </summary>
@@ -74,7 +78,11 @@ namespace WebControls
         /// <summary>
         /// 从数据源中查询出对应页的数据
         /// </summary>
-        MsSql
+        MsSql,
+        /// <summary>
+        /// 同MsSql
+        /// </summary>
+        NonCached = MsSql
     }
 
     /// <summary>
