@@ -13,7 +13,7 @@
     }
 </script>
 <html>
-<head><title>AspNetPager</title></head>
+<head><meta charset="utf-8" /><title>AspNetPager</title></head>
 <body>
     <form id="form1" runat="server">
         <asp:GridView ID="GridView1" runat="server" />
