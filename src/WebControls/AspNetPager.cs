@@ -125,9 +125,10 @@ namespace WebControls
         {
             get
             {
-                // The key joins the request path with the control's UniqueID, so two pagers on one
-                // page, or the same pager ID on different pages, never share one cached list.
-                return this.Page.Request.Path + "_" + UniqueID + "_Data";
+                // The key joins the request path, the control's UniqueID and the user's session ID, so
+                // two pagers on one page, the same pager ID on different pages, or two users never
+                // share one cached list.
+                return this.Page.Request.Path + "_" + UniqueID + "_" + this.Page.Session.SessionID + "_Data";
             }
         }
         private string TxtValue
@@ -396,12 +397,11 @@ namespace WebControls
             _DataSource.PageSize = PageSize;//给定数据源每页的记录数
             Count = all.Count;//数据源记录数
             PageCount = _DataSource.PageCount;//数据源的总页数
-            // An index outside 0..PageCount-1 is stored as -1, and the PagedDataSource keeps its
-            // own current page. With no records PageCount is 0, so every index becomes -1. The
-            // display code turns -1 into page 1.
+            // An index outside 0..PageCount-1 is stored as 0, the page 1 that the PagedDataSource
+            // shows. With no records PageCount is 0, so every index becomes 0.
             if (!(CurrentPageIndex >= 0 && CurrentPageIndex < PageCount))
             {
-                CurrentPageIndex = -1;
+                CurrentPageIndex = 0;
             }
             else
                 _DataSource.CurrentPageIndex = CurrentPageIndex;//给定当前页
@@ -432,7 +432,7 @@ namespace WebControls
             PageCount = _DataSource.PageCount;//数据源的总页数
             if (!(CurrentPageIndex >= 0 && CurrentPageIndex < PageCount))
             {
-                CurrentPageIndex = -1;
+                CurrentPageIndex = 0;
             }
             else
                 _DataSource.CurrentPageIndex = CurrentPageIndex;//给定当前页
@@ -587,8 +587,7 @@ namespace WebControls
                 tcNumButton.Controls.Add(new LiteralControl("&nbsp;&nbsp;&nbsp;跳转："));
                 txt = new TextBox();
                 txt.ID = "PagerID";
-                // CurrentPageIndex is zero-based, and -1 means out of range. Both -1 and 0 show as
-                // page 1.
+                // CurrentPageIndex is zero-based. Both -1 and 0 show as page 1.
                 txt.Text = (CurrentPageIndex + 1 == 0 ? 1 : CurrentPageIndex + 1).ToString();
                 txt.Width = Unit.Pixel(20);
                 txt.Height = Unit.Pixel(18);
@@ -1080,7 +1079,7 @@ namespace WebControls
             {
                 LinkButton t = (LinkButton)sender;
                 //当向下跳转页数按钮时，若需要翻页即指向下一组页应将翻页按钮清空
-                if ((int.Parse(t.CommandArgument) - 1) % NumericButtonCount == 0)
+                if (int.Parse(t.CommandArgument) > Convert.ToInt32(this.ViewState["ForwardPageIndex"]))
                 {
                     this.ViewState["vv_i"] = null;
                     this.ViewState["ForwardPageIndex"] = null;
@@ -1124,7 +1123,7 @@ namespace WebControls
             PageChangedEventArgs p = new PageChangedEventArgs(PageIndex, CurrentPageIndex);//使用页索引改变事件参数
             CurrentPageIndex = PageIndex;
             OnPageIndexChanged(p);
-            // DataBind may reset CurrentPageIndex to -1 if the new index is past the last page.
+            // DataBind resets CurrentPageIndex to 0 if the new index is past the last page.
             DataBind();
         }
         #endregion

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -53,6 +54,7 @@ namespace AspNetPager.Tests
 
             Assert.Equal(Items(1, 10), page.Post("Pager$PagerID", "9", "Pager$SubBtn", "GO").Rows);
             Assert.Equal("记录总数：25条 总页数：3页 当前页：1", page.Info);
+            Assert.Equal(Items(11, 20), page.Click("Pager$Next").Rows);
         }
 
         [Fact]
@@ -72,21 +74,26 @@ namespace AspNetPager.Tests
         [Fact]
         public void NumericButtonsShowOneGroupAtATime()
         {
+            const string buttons = "<a id=\"Pager_btn\\d+\"[^>]*>([^<]*)</a>";
             var page = new Browser(site, "Numeric.aspx");
             Assert.Equal(Items(1, 5), page.Rows);
-            Assert.Equal(Enumerable.Range(1, 10).Select(i => "[ " + i + " ]"), page.All("<a id=\"Pager_btn\\d+\"[^>]*>([^<]*)</a>"));
+            Assert.Equal(Enumerable.Range(1, 10).Select(i => "[ " + i + " ]"), page.All(buttons));
             Assert.False(page.Enabled("Pager_btn1"));
             Assert.True(page.Enabled("Pager_btn2"));
             Assert.True(page.Enabled("Pager_more11"));
 
             Assert.Equal(Items(51, 55), page.Click("Pager$more11").Rows);
             Assert.Equal("记录总数：123条 总页数：25页 当前页：11", page.Info);
-            Assert.Equal(Enumerable.Range(11, 10).Select(i => "[ " + i + " ]"), page.All("<a id=\"Pager_btn\\d+\"[^>]*>([^<]*)</a>"));
+            Assert.Equal(Enumerable.Range(11, 10).Select(i => "[ " + i + " ]"), page.All(buttons));
             Assert.False(page.Enabled("Pager_btn11"));
 
             Assert.Equal(Items(56, 60), page.Click("Pager$NextBtn12").Rows);
             Assert.True(page.Enabled("Pager_btn11"));
             Assert.False(page.Enabled("Pager_btn12"));
+
+            Assert.Equal(Items(6, 10), page.Click("Pager$more2").Rows);
+            page.Click("Pager$btn11");
+            Assert.Equal(Enumerable.Range(12, 10).Select(i => "[ " + i + " ]"), page.Click("Pager$NextBtn12").All(buttons));
 
             Assert.Equal(Items(101, 105), page.Click("Pager$EndBtn25").Rows);
             Assert.Equal("记录总数：123条 总页数：25页 当前页：21", page.Info);
@@ -98,6 +105,7 @@ namespace AspNetPager.Tests
             var page = new Browser(site, "Modes.aspx?mode=Cached");
             Assert.Equal(Items(1, 10), page.Post("Change", "Change").Rows);
             Assert.Equal(Items(1, 10, "New"), page.Post("Clear", "Clear").Rows);
+            Assert.Equal(Items(1, 10), new Browser(site, "Modes.aspx?mode=Cached", new HttpClient()).Rows);
 
             page = new Browser(site, "Modes.aspx?mode=MsSql");
             Assert.Equal(Items(1, 10), page.Rows);

@@ -62,15 +62,16 @@ namespace AspNetPager.Tests
     /// </summary>
     public sealed class Browser
     {
-        private readonly Site site;
+        private readonly HttpClient http;
         private readonly string url;
         public string Html;
 
-        public Browser(Site site, string page)
+        /// <summary>Opens the page; a user of their own brings their own client, and so their own cookies.</summary>
+        public Browser(Site site, string page, HttpClient http = null)
         {
-            this.site = site;
+            this.http = http ?? site.Http;
             url = site.Address + page;
-            Html = site.Http.GetStringAsync(url).Result;
+            Html = this.http.GetStringAsync(url).Result;
         }
 
         /// <summary>Posts the form with __EVENTTARGET set to a link button's UniqueID.</summary>
@@ -95,7 +96,7 @@ namespace AspNetPager.Tests
                 if (option.Success) form[m.Groups[1].Value] = WebUtility.HtmlDecode(option.Groups[1].Value);
             }
             for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
-            HttpResponseMessage answer = site.Http.PostAsync(url, new FormUrlEncodedContent(form)).Result;
+            HttpResponseMessage answer = http.PostAsync(url, new FormUrlEncodedContent(form)).Result;
             Html = answer.Content.ReadAsStringAsync().Result;
             if (!answer.IsSuccessStatusCode) throw new Exception(Regex.Replace(Html, "<[^>]+>", ""));
             return this;

@@ -30,6 +30,7 @@ namespace Wuqi.Webdiyer
 
             Assembly me = Assembly.GetExecutingAssembly();
             Stream s = me.GetManifestResourceStream(imageName + ".gif");
+            if (s == null) throw new HttpException(404, "AspNetPager 图片文件不存在！");
             long size = s.Length;
             var buf = new byte[(int) size];
             s.Read(buf, 0, (int) size);
