@@ -342,7 +342,7 @@ namespace WebControls
             }
 
             //从数据源中获取数据
-            if (PagingMode == PagingMode.Cached) FecthallData();
+            if (PagingMode == PagingMode.Cached) FetchAllData();
             else GetCnnAllData();
 
             BaseDataList bdl = null;
@@ -376,7 +376,7 @@ namespace WebControls
         /// <summary>
         /// 获取数据（Cached模式）
         /// </summary>
-        private void FecthallData()
+        private void FetchAllData()
         {
             IList all = null;
             // In Cached mode the list stays in the cache until CachDuration seconds pass, because
@@ -691,48 +691,49 @@ namespace WebControls
         /// </summary>
         private void InitNextPrevUI(TableCell tc)
         {
-            // b1 checks that the index is in range, b2 that an earlier page exists, and b3 that a
-            // later page exists. First/prev need b1 and b2, and next/last need b1 and b3.
-            bool b1 = (CurrentPageIndex >= 0 && CurrentPageIndex <= PageCount);
-            bool b2 = (CurrentPageIndex > 0);
-            bool b3 = (CurrentPageIndex < PageCount - 1);
+            // inRange checks that the index is in range, hasPrev that an earlier page exists, and
+            // hasNext that a later page exists. First/prev need inRange and hasPrev, and next/last
+            // need inRange and hasNext.
+            bool inRange = (CurrentPageIndex >= 0 && CurrentPageIndex <= PageCount);
+            bool hasPrev = (CurrentPageIndex > 0);
+            bool hasNext = (CurrentPageIndex < PageCount - 1);
 
             tc.Controls.Add(new LiteralControl("&nbsp;&nbsp;"));
             LinkButton lBtnfirst = new LinkButton();
             lBtnfirst.ID = "First";
             lBtnfirst.CausesValidation = false;
-            lBtnfirst.Click += new EventHandler(linkbtn1_Click);
+            lBtnfirst.Click += new EventHandler(lBtnfirst_Click);
             lBtnfirst.Text = "首页";
             lBtnfirst.ToolTip = "首页";
-            lBtnfirst.Enabled = (b1 && b2);
+            lBtnfirst.Enabled = (inRange && hasPrev);
             tc.Controls.Add(lBtnfirst);
             tc.Controls.Add(new LiteralControl("&nbsp;&nbsp;&nbsp;"));
 
             LinkButton lBtnPrev = new LinkButton();
             lBtnPrev.ID = "Prev";
             lBtnPrev.CausesValidation = false;
-            lBtnPrev.Click += new EventHandler(linkbtn2_Click);
+            lBtnPrev.Click += new EventHandler(lBtnPrev_Click);
             lBtnPrev.Text = "上一页";
             lBtnPrev.ToolTip = "上一页";
-            lBtnPrev.Enabled = (b1 && b2);
+            lBtnPrev.Enabled = (inRange && hasPrev);
             tc.Controls.Add(lBtnPrev);
             tc.Controls.Add(new LiteralControl("&nbsp;&nbsp;&nbsp;"));
             LinkButton lBtnNext = new LinkButton();
             lBtnNext.ID = "Next";
             lBtnNext.CausesValidation = false;
-            lBtnNext.Click += new EventHandler(linkbtn3_Click);
+            lBtnNext.Click += new EventHandler(lBtnNext_Click);
             lBtnNext.Text = "下一页";
             lBtnNext.ToolTip = "下一页";
-            lBtnNext.Enabled = (b1 && b3);
+            lBtnNext.Enabled = (inRange && hasNext);
             tc.Controls.Add(lBtnNext);
             tc.Controls.Add(new LiteralControl("&nbsp;&nbsp;&nbsp;"));
             LinkButton lBtnEnd = new LinkButton();
             lBtnEnd.ID = "End";
             lBtnEnd.CausesValidation = false;
-            lBtnEnd.Click += new EventHandler(linkbtn4_Click);
+            lBtnEnd.Click += new EventHandler(lBtnEnd_Click);
             lBtnEnd.Text = "末页";
             lBtnEnd.ToolTip = "末页";
-            lBtnEnd.Enabled = (b1 && b3);
+            lBtnEnd.Enabled = (inRange && hasNext);
             tc.Controls.Add(lBtnEnd);
 
             // The list is never shown, but its items keep zero-based indexes as values and 1-based
@@ -791,7 +792,7 @@ namespace WebControls
             }
         }
 
-        private void linkbtn1_Click(object sender, EventArgs e)
+        private void lBtnfirst_Click(object sender, EventArgs e)
         {
             try
             {
@@ -803,7 +804,7 @@ namespace WebControls
             }
         }
 
-        private void linkbtn2_Click(object sender, EventArgs e)
+        private void lBtnPrev_Click(object sender, EventArgs e)
         {
             try
             {
@@ -815,7 +816,7 @@ namespace WebControls
             }
         }
 
-        private void linkbtn3_Click(object sender, EventArgs e)
+        private void lBtnNext_Click(object sender, EventArgs e)
         {
             try
             {
@@ -827,7 +828,7 @@ namespace WebControls
             }
         }
 
-        private void linkbtn4_Click(object sender, EventArgs e)
+        private void lBtnEnd_Click(object sender, EventArgs e)
         {
             try
             {
@@ -847,8 +848,8 @@ namespace WebControls
         /// <param name="tNumCell"></param>
         private void InitNumerUI(TableCell tNumCell)
         {
-            bool b2 = (CurrentPageIndex > 0);//判断是否可以向前
-            bool b3 = (CurrentPageIndex < PageCount - 1);//判断是否可以向后
+            bool hasPrev = (CurrentPageIndex > 0);//判断是否可以向前
+            bool hasNext = (CurrentPageIndex < PageCount - 1);//判断是否可以向后
 
             //转到第一页
             LinkButton PreBtn11First = new LinkButton();
@@ -866,15 +867,15 @@ namespace WebControls
             PreBtn.ID = "PreBtn" + (CurrentPageIndex + 1 - 1).ToString();
             PreBtn.Text = "<font face=\"webdings\">3</font>";//<
             PreBtn.ToolTip = "转到上一页";
-            // FACE is a 1-based page number, and on page index 0 it is raised to "1". When it
+            // prePage is a 1-based page number, and on page index 0 it is raised to "1". When it
             // lands on a multiple of NumericButtonCount, it moves back to the first page of that
-            // earlier group. For example, with 10 buttons, index 10 gives FACE 10, and 10 - 9 = 1.
-            string FACE = ((CurrentPageIndex + 1 - 1).ToString() == "0") ? "1" : (CurrentPageIndex + 1 - 1).ToString();
-            if (Int32.Parse(FACE) % NumericButtonCount == 0)     //当指向上一页的按钮索引到边界时，将上一页的按钮索引值更改为边界值，以显示完整的上一页-组
+            // earlier group. For example, with 10 buttons, index 10 gives prePage 10, and 10 - 9 = 1.
+            string prePage = ((CurrentPageIndex + 1 - 1).ToString() == "0") ? "1" : (CurrentPageIndex + 1 - 1).ToString();
+            if (Int32.Parse(prePage) % NumericButtonCount == 0)     //当指向上一页的按钮索引到边界时，将上一页的按钮索引值更改为边界值，以显示完整的上一页-组
             {
-                FACE = (Int32.Parse(FACE) - (NumericButtonCount - 1)).ToString();
+                prePage = (Int32.Parse(prePage) - (NumericButtonCount - 1)).ToString();
             }
-            PreBtn.CommandArgument = FACE;
+            PreBtn.CommandArgument = prePage;
             PreBtn.Click += new EventHandler(TempNumBtnPre_Click);
             tNumCell.Controls.Add(PreBtn);
             tNumCell.Controls.Add(new LiteralControl("&nbsp;"));
@@ -887,20 +888,20 @@ namespace WebControls
             {
                 for (int i = 1; i <= PageCount; i++)
                 {
-                    LinkButton aasnumber = new LinkButton();
-                    aasnumber.ID = "btn" + i.ToString();
-                    aasnumber.Text = "[ " + i.ToString() + " ]";
-                    aasnumber.ToolTip = "转到第" + i.ToString() + "页";
-                    aasnumber.CommandArgument = i.ToString();
-                    aasnumber.Click += new EventHandler(TempNumBtnForward_Click);
+                    LinkButton numberBtn = new LinkButton();
+                    numberBtn.ID = "btn" + i.ToString();
+                    numberBtn.Text = "[ " + i.ToString() + " ]";
+                    numberBtn.ToolTip = "转到第" + i.ToString() + "页";
+                    numberBtn.CommandArgument = i.ToString();
+                    numberBtn.Click += new EventHandler(TempNumBtnForward_Click);
 
                     // The button for the current page is disabled, so it cannot post back to the
                     // page already shown.
-                    if ((CurrentPageIndex + 1).ToString() == aasnumber.CommandArgument)
+                    if ((CurrentPageIndex + 1).ToString() == numberBtn.CommandArgument)
                     {
-                        aasnumber.Enabled = false;
+                        numberBtn.Enabled = false;
                     }
-                    tNumCell.Controls.Add(aasnumber);
+                    tNumCell.Controls.Add(numberBtn);
                     tNumCell.Controls.Add(new LiteralControl("&nbsp;&nbsp;"));
                 }
             }
@@ -908,7 +909,7 @@ namespace WebControls
             {
                 // The backward "..." appears only when the current page number is past
                 // NumericButtonCount. On page 15 with 10 buttons, it targets page 5.
-                if (b2 && (CurrentPageIndex + 1 - NumericButtonCount > 0))   //只有当当前页索引值大于页索引按钮数目时，才显示更多按钮
+                if (hasPrev && (CurrentPageIndex + 1 - NumericButtonCount > 0))   //只有当当前页索引值大于页索引按钮数目时，才显示更多按钮
                 {
                     LinkButton more = new LinkButton();
                     more.ID = "more" + (CurrentPageIndex + 1 - NumericButtonCount).ToString();
@@ -923,30 +924,30 @@ namespace WebControls
                 string numberflag = "";
                 // vv_i holds the page numbers of the numeric group last shown, each followed by
                 // '|', for example "11|12|13|". Split then yields a trailing empty entry, so
-                // num15[Length - 2] is the last page of the group (13 here). The stored group is
+                // groupPages[Length - 2] is the last page of the group (13 here). The stored group is
                 // reused only while the current page is not past that last page.
                 if (this.ViewState["vv_i"] != null)
                 {
-                    string[] num15 = this.ViewState["vv_i"].ToString().Trim().Split('|');
-                    int currentpageindex = CurrentPageIndex + 1;
-                    if (currentpageindex <= int.Parse(num15[num15.Length - 2]))
+                    string[] groupPages = this.ViewState["vv_i"].ToString().Trim().Split('|');
+                    int currentPage = CurrentPageIndex + 1;
+                    if (currentPage <= int.Parse(groupPages[groupPages.Length - 2]))
                     {
-                        foreach (string mulu in num15)
+                        foreach (string page in groupPages)
                         {
-                            if (mulu != "")
+                            if (page != "")
                             {
-                                LinkButton aasnumber = new LinkButton();
-                                aasnumber.ID = "btn" + mulu;
-                                aasnumber.Text = "[ " + mulu + " ]";
-                                aasnumber.ToolTip = "转到第" + mulu + "页";
-                                aasnumber.CommandArgument = mulu;
-                                aasnumber.Click += new EventHandler(TempNumBtn_Click);
+                                LinkButton numberBtn = new LinkButton();
+                                numberBtn.ID = "btn" + page;
+                                numberBtn.Text = "[ " + page + " ]";
+                                numberBtn.ToolTip = "转到第" + page + "页";
+                                numberBtn.CommandArgument = page;
+                                numberBtn.Click += new EventHandler(TempNumBtn_Click);
 
-                                if ((CurrentPageIndex + 1).ToString() == aasnumber.CommandArgument)
+                                if ((CurrentPageIndex + 1).ToString() == numberBtn.CommandArgument)
                                 {
-                                    aasnumber.Enabled = false;
+                                    numberBtn.Enabled = false;
                                 }
-                                tNumCell.Controls.Add(aasnumber);
+                                tNumCell.Controls.Add(numberBtn);
                                 tNumCell.Controls.Add(new LiteralControl("&nbsp;&nbsp;"));
                             }
                         }
@@ -959,19 +960,19 @@ namespace WebControls
                     // ForwardPageIndex and its page list in vv_i for the next request.
                     for (int i = CurrentPageIndex + 1; i <= PageCount; i++)
                     {
-                        LinkButton aasnumber = new LinkButton();
-                        aasnumber.ID = "btn" + i.ToString();
-                        aasnumber.Text = "[ " + i.ToString() + " ]";
-                        aasnumber.ToolTip = "转到第" + i.ToString() + "页";
-                        aasnumber.CommandArgument = i.ToString();
+                        LinkButton numberBtn = new LinkButton();
+                        numberBtn.ID = "btn" + i.ToString();
+                        numberBtn.Text = "[ " + i.ToString() + " ]";
+                        numberBtn.ToolTip = "转到第" + i.ToString() + "页";
+                        numberBtn.CommandArgument = i.ToString();
                         numberflag = numberflag + i.ToString() + "|";
-                        aasnumber.Click += new EventHandler(TempNumBtn_Click);
+                        numberBtn.Click += new EventHandler(TempNumBtn_Click);
 
-                        if ((CurrentPageIndex + 1).ToString() == aasnumber.CommandArgument)
+                        if ((CurrentPageIndex + 1).ToString() == numberBtn.CommandArgument)
                         {
-                            aasnumber.Enabled = false;
+                            numberBtn.Enabled = false;
                         }
-                        tNumCell.Controls.Add(aasnumber);
+                        tNumCell.Controls.Add(numberBtn);
                         tNumCell.Controls.Add(new LiteralControl("&nbsp;&nbsp;"));
 
                         num++;
@@ -992,10 +993,10 @@ namespace WebControls
 
                 #region 初始化过度到下一组按钮
                 // A missing ForwardPageIndex counts as 0. Because 0 never equals a positive
-                // PageCount, the forward "..." button can still show when b3 holds.
+                // PageCount, the forward "..." button can still show when hasNext holds.
                 int ForwardPageIndex = int.Parse((this.ViewState["ForwardPageIndex"] != null ? this.ViewState["ForwardPageIndex"] : 0).ToString());
                 // Forward "..." starts the next group one page after the current group ends.
-                if (b3 && ForwardPageIndex != this.PageCount)
+                if (hasNext && ForwardPageIndex != this.PageCount)
                 {
                     LinkButton more = new LinkButton();
                     more.ID = "more" + (ForwardPageIndex + 1).ToString();
@@ -1010,15 +1011,15 @@ namespace WebControls
             #endregion
 
             #region 下一页按钮
-            LinkButton reNumberNext = new LinkButton();
-            reNumberNext.ID = "NextBtn" + (CurrentPageIndex + 2).ToString();
-            reNumberNext.Text = "<font face=\"webdings\">4</font>";//>
-            reNumberNext.ToolTip = "转到下一页";
+            LinkButton NextBtn = new LinkButton();
+            NextBtn.ID = "NextBtn" + (CurrentPageIndex + 2).ToString();
+            NextBtn.Text = "<font face=\"webdings\">4</font>";//>
+            NextBtn.ToolTip = "转到下一页";
             // Next is clamped on the last page. With PageCount 5 and index 4, both sides are "6",
             // so the argument becomes "5".
-            reNumberNext.CommandArgument = (CurrentPageIndex + 2).ToString() == (PageCount + 1).ToString() ? PageCount.ToString() : (CurrentPageIndex + 2).ToString();
-            reNumberNext.Click += new EventHandler(TempNumBtnNext_Click);
-            tNumCell.Controls.Add(reNumberNext);
+            NextBtn.CommandArgument = (CurrentPageIndex + 2).ToString() == (PageCount + 1).ToString() ? PageCount.ToString() : (CurrentPageIndex + 2).ToString();
+            NextBtn.Click += new EventHandler(TempNumBtnNext_Click);
+            tNumCell.Controls.Add(NextBtn);
             tNumCell.Controls.Add(new LiteralControl("&nbsp;"));
             #endregion
 
