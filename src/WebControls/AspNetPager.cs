@@ -226,7 +226,7 @@ namespace WebControls
             {
                 // Partial pages round up: 25 records at 10 per page give Ceiling(2.5) = 3 pages.
                 // With 0 records there are 0 pages.
-                return (int)Math.Ceiling((double)Count / (double)PageSize);
+                return (int)Math.Ceiling((double)Count / PageSize);
             }
             set
             {
@@ -378,11 +378,10 @@ namespace WebControls
         /// </summary>
         private void FetchAllData()
         {
-            IList all = null;
             // In Cached mode the list stays in the cache until CachDuration seconds pass, because
             // the expiration is absolute with no sliding. Changes to DataSoure are not seen until
             // it expires or ClearCach is called.
-            all = (IList)this.Page.Cache[CacheKeyName];//从缓存中查找数据 首次没有
+            IList all = (IList)this.Page.Cache[CacheKeyName];//从缓存中查找数据 首次没有
             if (all == null)//缓存中没有则从数据源获取数据
             {
                 all = DataSoure;//得到数据源
@@ -629,13 +628,7 @@ namespace WebControls
         /// </summary>
         private void InitCellView(TableCell tc)
         {
-            if (!(CurrentPageIndex < 0 || CurrentPageIndex > Count))
-                tc.Text = string.Format("记录总数：{0}条&nbsp;&nbsp;总页数：{1}页&nbsp;&nbsp;当前页：<font color=red>{2}</font>", Count, PageCount, (CurrentPageIndex + 1 == 0 ? 1 : CurrentPageIndex + 1));
-            else
-            {
-                tc.Text = string.Format("记录总数：{0}条&nbsp;&nbsp;总页数：{1}页&nbsp;&nbsp;当前页：<font color=red>{2}</font>", Count, PageCount, (CurrentPageIndex + 1 == 0 ? 1 : CurrentPageIndex + 1));
-            }
-
+            tc.Text = string.Format("记录总数：{0}条&nbsp;&nbsp;总页数：{1}页&nbsp;&nbsp;当前页：<font color=red>{2}</font>", Count, PageCount, (CurrentPageIndex + 1 == 0 ? 1 : CurrentPageIndex + 1));
         }
 
         /// <summary>
@@ -864,13 +857,13 @@ namespace WebControls
             #region 初始化切换过度上一组页数按钮
             LinkButton PreBtn = new LinkButton();
             // Button IDs carry page numbers, so each rebuild can give a button a new ID.
-            PreBtn.ID = "PreBtn" + (CurrentPageIndex + 1 - 1).ToString();
+            PreBtn.ID = "PreBtn" + CurrentPageIndex.ToString();
             PreBtn.Text = "<font face=\"webdings\">3</font>";//<
             PreBtn.ToolTip = "转到上一页";
             // prePage is a 1-based page number, and on page index 0 it is raised to "1". When it
             // lands on a multiple of NumericButtonCount, it moves back to the first page of that
             // earlier group. For example, with 10 buttons, index 10 gives prePage 10, and 10 - 9 = 1.
-            string prePage = ((CurrentPageIndex + 1 - 1).ToString() == "0") ? "1" : (CurrentPageIndex + 1 - 1).ToString();
+            string prePage = CurrentPageIndex == 0 ? "1" : CurrentPageIndex.ToString();
             if (Int32.Parse(prePage) % NumericButtonCount == 0)     //当指向上一页的按钮索引到边界时，将上一页的按钮索引值更改为边界值，以显示完整的上一页-组
             {
                 prePage = (Int32.Parse(prePage) - (NumericButtonCount - 1)).ToString();
@@ -994,7 +987,7 @@ namespace WebControls
                 #region 初始化过度到下一组按钮
                 // A missing ForwardPageIndex counts as 0. Because 0 never equals a positive
                 // PageCount, the forward "..." button can still show when hasNext holds.
-                int ForwardPageIndex = int.Parse((this.ViewState["ForwardPageIndex"] != null ? this.ViewState["ForwardPageIndex"] : 0).ToString());
+                int ForwardPageIndex = Convert.ToInt32(this.ViewState["ForwardPageIndex"]);
                 // Forward "..." starts the next group one page after the current group ends.
                 if (hasNext && ForwardPageIndex != this.PageCount)
                 {
@@ -1015,9 +1008,9 @@ namespace WebControls
             NextBtn.ID = "NextBtn" + (CurrentPageIndex + 2).ToString();
             NextBtn.Text = "<font face=\"webdings\">4</font>";//>
             NextBtn.ToolTip = "转到下一页";
-            // Next is clamped on the last page. With PageCount 5 and index 4, both sides are "6",
+            // Next is clamped on the last page. With PageCount 5 and index 4, both sides are 6,
             // so the argument becomes "5".
-            NextBtn.CommandArgument = (CurrentPageIndex + 2).ToString() == (PageCount + 1).ToString() ? PageCount.ToString() : (CurrentPageIndex + 2).ToString();
+            NextBtn.CommandArgument = CurrentPageIndex + 2 == PageCount + 1 ? PageCount.ToString() : (CurrentPageIndex + 2).ToString();
             NextBtn.Click += new EventHandler(TempNumBtnNext_Click);
             tNumCell.Controls.Add(NextBtn);
             tNumCell.Controls.Add(new LiteralControl("&nbsp;"));

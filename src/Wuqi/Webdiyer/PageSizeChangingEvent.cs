@@ -14,7 +14,7 @@ namespace Wuqi.Webdiyer
         /// </summary>
         private readonly int _newpagesize;
 
-        public PageSizeChangingEventArgs(int newPageSize): base()
+        public PageSizeChangingEventArgs(int newPageSize)
         {
             _newpagesize = newPageSize;
         }
